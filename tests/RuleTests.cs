@@ -72,6 +72,10 @@ namespace AimAnywhere.Tests
             Host.Read(1);
             Assert.False(WeaponPatch.defaultThrow);
             AimMod.aimOptions.mainIsController.Value = false;
+            AimMod.aimOptions.defaultAim.Value = false;
+            Host.Read(1);
+            Assert.False(WeaponPatch.defaultThrow);
+            AimMod.aimOptions.defaultAim.Value = true;
             PlayerPatch.lastPriority = 1;
             Host.Read(1);
             Assert.False(WeaponPatch.defaultThrow);
@@ -111,15 +115,15 @@ namespace AimAnywhere.Tests
         {
             Host.StartGame();
             var control = Host.rw.options.controls[0];
-            control.held.UnionWith([0, 8, 9, 13]);
+            control.held.UnionWith([0, 9, 13]);
             (control.axes[6], control.axes[7]) = (0.9f, -0.9f);
 
             var input = Host.Read(0, categoryID: 1);
 
-            Assert.True(input.jmp && input.thrw && input.mp);
+            Assert.True(input.thrw && input.mp && !input.jmp);
             Assert.Equal((1, -1), (input.x, input.y));
-            control.held.Remove(8);
-            Assert.False(Host.Read(0, categoryID: 1).jmp);
+            control.held.Add(8);
+            Assert.True(Host.Read(0, categoryID: 1).jmp);
         }
     }
 }
