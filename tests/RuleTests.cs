@@ -30,8 +30,8 @@ namespace AimAnywhere.Tests
             var up = Throw(player, new IntVector2(0, 1));
             Assert.Equal(new Vector2(5, 40), up.firstChunk.vel);
 
-            var dropped = Throw(player, new IntVector2(0, 0));
-            Assert.Equal(Weapon.Mode.Free, dropped.mode);
+            up.Thrown(player, player.mainBodyChunk.pos, null, new IntVector2(0, 0), 1f, true);
+            Assert.Equal(Weapon.Mode.Free, up.mode);
 
             var weak = Throw(player, new IntVector2(1, 0), 0.5f, 15f);
             Assert.Equal(10f, weak.overrideExitThrownSpeed);
