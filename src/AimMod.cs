@@ -62,10 +62,10 @@ namespace AimAnywhere
 
                 MachineConnector.SetRegisteredOI(modID, aimOptions);
 
-                RoomCameraPatch.RCamPatch();
-                WeaponPatch.WepPatch();
-                PlayerPatch.PlyrPatch();
-                PlayerInputPCPatch.PlayrInputPatch();
+                RoomCameraPatch.Apply();
+                WeaponPatch.Apply();
+                PlayerPatch.Apply();
+                PlayerInputPCPatch.Apply();
 
 
             }

@@ -12,7 +12,7 @@ namespace AimAnywhere
         public static int currentInGame;
 
 
-        public static void PlayrInputPatch()
+        public static void Apply()
         {
             On.RWInput.PlayerInputLogic_int_int += PlayerInputPC;
         }

@@ -17,7 +17,7 @@ namespace AimAnywhere
 
         public static Player _player;
 
-        public static void PlyrPatch()
+        public static void Apply()
         {
             On.Player.ctor += PlayerCtorPatch;
             On.Player.Update += PlayerUpdatePatch;

@@ -7,7 +7,7 @@ namespace AimAnywhere
     /// </summary>
     internal static class RoomCameraPatch
     {
-        public static void RCamPatch()
+        public static void Apply()
         {
             On.RoomCamera.ctor += CameraCtorPatch;
         }

@@ -14,7 +14,7 @@ namespace AimAnywhere
         /// Set by the input patch and read here; disableAim forces it to true.
         /// </summary>
         public static bool defaultThrow;
-        public static void WepPatch()
+        public static void Apply()
         {
             On.Weapon.Thrown += WeaponThrownPatch;
         }
