@@ -162,39 +162,39 @@ namespace AimAnywhere
         public override void Initialize()
         {
             base.Initialize();
-            var OpTab1 = new OpTab(this, "Options");
-            Tabs = [OpTab1];
-            OpTab1.AddItems([new OpLabel(6,570,"Options",true){verticalAlignment = OpLabel.LabelVAlignment.Top} ]);
+            var optionsTab = new OpTab(this, "Options");
+            Tabs = [optionsTab];
+            optionsTab.AddItems([new OpLabel(6,570,"Options",true){verticalAlignment = OpLabel.LabelVAlignment.Top} ]);
 
             _defaultAimLabel = new OpLabel(new Vector2(50, 540), new Vector2(200, 24), "Default aim on regular throw bind", FLabelAlignment.Right);
             _defaultAim = new OpCheckBox(defaultAim, new Vector2(16, 540)) { description = "Enable to use default aim with your regular throw key, left click will still throw towards the mouse. Keep disabled to only use mouse aim" };
-            OpTab1.AddItems([_defaultAimLabel, _defaultAim]);
+            optionsTab.AddItems([_defaultAimLabel, _defaultAim]);
 
             _disableAimLabel = new OpLabel(new Vector2(320, 540), new Vector2(200, 24), "Disable aiming but keep mouse binds", FLabelAlignment.Right);
             _disableAim = new OpCheckBox(disableAim, new Vector2(286, 540)) { description = "Turns off aiming functionality, use this setting to play the game normally but keep mouse throw/pickup and priority still bound" };
-            OpTab1.AddItems([_disableAimLabel, _disableAim]);
+            optionsTab.AddItems([_disableAimLabel, _disableAim]);
 
             _mainIsControllerLabel = new OpLabel(new Vector2(50, 510), new Vector2(200, 24), "Controller player always uses mouse aim", FLabelAlignment.Right);
             _mainIsController = new OpCheckBox(mainIsController, new Vector2(16, 510)) { description = "Additional setting allowing controller players to throw towards the mouse instead of using default aim, regardless of aim priority. Keyboard users can still use default and mouse aim" };
-            OpTab1.AddItems([_mainIsControllerLabel, _mainIsController]);
+            optionsTab.AddItems([_mainIsControllerLabel, _mainIsController]);
 
 
 
 
-            OpTab1.AddItems(new OpLabel(146, 465, "Player 1 bind priority key", true));
-            OpTab1.AddItems(new OpKeyBinder(priorityBind1, new Vector2(16, 465), new Vector2(120, 20))
+            optionsTab.AddItems(new OpLabel(146, 465, "Player 1 bind priority key", true));
+            optionsTab.AddItems(new OpKeyBinder(priorityBind1, new Vector2(16, 465), new Vector2(120, 20))
             { description = "Set Player 1 bind for mouse aim prority (player needs priority to use mouse buttons)" });
 
-            OpTab1.AddItems(new OpLabel(146, 430, "Player 2 bind priority key", true));
-            OpTab1.AddItems(new OpKeyBinder(priorityBind2, new Vector2(16, 430), new Vector2(120, 20))
+            optionsTab.AddItems(new OpLabel(146, 430, "Player 2 bind priority key", true));
+            optionsTab.AddItems(new OpKeyBinder(priorityBind2, new Vector2(16, 430), new Vector2(120, 20))
             { description = "Set Player 2 bind for mouse aim prority (player needs priority to use mouse buttons)" });
 
-            OpTab1.AddItems(new OpLabel(146, 395, "Player 3 bind priority key", true));
-            OpTab1.AddItems(new OpKeyBinder(priorityBind3, new Vector2(16, 395), new Vector2(120, 20))
+            optionsTab.AddItems(new OpLabel(146, 395, "Player 3 bind priority key", true));
+            optionsTab.AddItems(new OpKeyBinder(priorityBind3, new Vector2(16, 395), new Vector2(120, 20))
             { description = "Set Player 3 bind for mouse aim prority (player needs priority to use mouse buttons)" });
 
-            OpTab1.AddItems(new OpLabel(146, 360, "Player 4 bind priority key", true));
-            OpTab1.AddItems(new OpKeyBinder(priorityBind4, new Vector2(16, 360), new Vector2(120, 20))
+            optionsTab.AddItems(new OpLabel(146, 360, "Player 4 bind priority key", true));
+            optionsTab.AddItems(new OpKeyBinder(priorityBind4, new Vector2(16, 360), new Vector2(120, 20))
             { description = "Set Player 4 bind for mouse aim prority (player needs priority to use mouse buttons)" });
 
         }

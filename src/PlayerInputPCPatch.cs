@@ -26,8 +26,8 @@ namespace AimAnywhere
         {
             var result = default(Player.InputPackage);
 
-            var x = RWInput.PlayerRecentController(playerNumber);
-            RWCustom.Custom.rainWorld.options.controls[playerNumber].UpdateActiveController(x);
+            var recentController = RWInput.PlayerRecentController(playerNumber);
+            RWCustom.Custom.rainWorld.options.controls[playerNumber].UpdateActiveController(recentController);
             result.controllerType = RWCustom.Custom.rainWorld.options.controls[playerNumber].GetActivePreset();
             result.gamePad = result.controllerType != Options.ControlSetup.Preset.KeyboardSinglePlayer && result.controllerType != Options.ControlSetup.Preset.None;
 

@@ -40,10 +40,10 @@ namespace AimAnywhere
                 var point = new Vector2(Futile.mousePosition.x + MouseController._currentRoomCamera.room.game.cameras[0].pos.x,
                     Futile.mousePosition.y + MouseController._currentRoomCamera.room.game.cameras[0].pos.y);
               
-                var from =   point - thrownPos;
+                var toPoint = point - thrownPos;
                 // Clamped to length 0.03 then times 10, so it is a vector of length 0.3 or less.
                 // Times 160 the speed becomes 48 at most.
-                Vector2 vector2 = Vector2.ClampMagnitude(from, 0.03f) * 10f;
+                Vector2 aimDir = Vector2.ClampMagnitude(toPoint, 0.03f) * 10f;
                 if (AimMod.aimOptions.disableAim.Value)
                 {
                     defaultThrow = true;
@@ -79,8 +79,8 @@ namespace AimAnywhere
                         {
                             // Each chunk is placed 0.3 units or less toward the cursor and
                             // launched along that line.
-                            body.pos = thrownBy.mainBodyChunk.pos + vector2;
-                            body.vel = vector2 * 160f;
+                            body.pos = thrownBy.mainBodyChunk.pos + aimDir;
+                            body.vel = aimDir * 160f;
                         }
                     }
                     else
@@ -93,7 +93,7 @@ namespace AimAnywhere
                         weapon.firstChunk.vel.x = thrownBy.mainBodyChunk.vel.x * 0.5f;
                         weapon.firstChunk.vel.y = throwDir.y * 40f * frc;
                     }
-                    weapon.setRotation = vector2;
+                    weapon.setRotation = aimDir;
 
                 }
 
