@@ -99,7 +99,7 @@ namespace AimAnywhere
                 else { Cursor.visible = true; }
                     
             } 
-            else if (pm.currentMainLoop?.ID != ProcessManager.ProcessID.Game)
+            else
             {
                 if (Screen.fullScreen)
                 {

@@ -1,8 +1,5 @@
 namespace AimAnywhere
 {
-    using RWCustom;
-    using UnityEngine;
-
     /// <summary>
     /// Holds the camera RoomCameraPatch stores; it stays null until a camera is constructed.
     /// </summary>

@@ -32,7 +32,7 @@ namespace AimAnywhere
             result.gamePad = result.controllerType != Options.ControlSetup.Preset.KeyboardSinglePlayer && result.controllerType != Options.ControlSetup.Preset.None;
 
             var controller = RWCustom.Custom.rainWorld.options.controls[playerNumber];
-            bool hasWorld = RWCustom.Custom.rainWorld.processManager.currentMainLoop != null && RWCustom.Custom.rainWorld.processManager.currentMainLoop is RainWorldGame;
+            bool hasWorld = RWCustom.Custom.rainWorld.processManager.currentMainLoop is RainWorldGame;
 
             // max player count
             if (playerNumber > maxPlayerCountInGame)
@@ -70,7 +70,7 @@ namespace AimAnywhere
                         {
                             WeaponPatch.defaultThrow = true;
                         }
-                        else if (!AimMod.aimOptions.defaultAim.Value)
+                        else
                         {
                             WeaponPatch.defaultThrow = false;
                         }

@@ -48,8 +48,6 @@ namespace AimAnywhere
             _player = player;
             // Reset on each player construction, so the last player built wins.
             throwInput = new bool[2];
-            throwInput[0] = false;
-            throwInput[1] = false;
         }
         /// <summary>
         /// Priority keys are polled after the original update. It runs once per player per frame,
@@ -76,7 +74,7 @@ namespace AimAnywhere
                 {
                     lastPriority = i;
 
-                    dialogBox.Interrupt("Player " + (lastPriority + 1) + " has priority".ToString(), -20);
+                    dialogBox.Interrupt("Player " + (lastPriority + 1) + " has priority", -20);
                 }
             }
 

@@ -1,5 +1,3 @@
-using RWCustom;
-
 namespace AimAnywhere
 {
     /// <summary>

@@ -22,7 +22,7 @@ namespace AimAnywhere
 
         private static void WeaponThrownPatch(On.Weapon.orig_Thrown orig, Weapon weapon, Creature thrownBy, Vector2 thrownPos, Vector2? firstFrameTraceFromPos, IntVector2 throwDir, float frc, bool eu)
         {
-            if (thrownBy is Player player)
+            if (thrownBy is Player)
             {
                 // Reproduces the original setup, since orig is not called for players.
                 weapon.thrownBy = thrownBy;
@@ -35,7 +35,6 @@ namespace AimAnywhere
 
               
                 
-                var playerInput = player.input;
                 // Screen mouse position plus camera 0's offset gives the point in room space.
                 var point = new Vector2(Futile.mousePosition.x + MouseController._currentRoomCamera.room.game.cameras[0].pos.x,
                     Futile.mousePosition.y + MouseController._currentRoomCamera.room.game.cameras[0].pos.y);
@@ -54,8 +53,8 @@ namespace AimAnywhere
                     {
                         weapon.firstChunk.vel.y = thrownBy.mainBodyChunk.vel.y * 0.5f;
                         weapon.firstChunk.vel.x = thrownBy.mainBodyChunk.vel.x * 0.2f;
-                        weapon.firstChunk.vel.x = weapon.firstChunk.vel.x + throwDir.x * 40f * frc;
-                        weapon.firstChunk.vel.y = weapon.firstChunk.vel.y + ((weapon is Spear) ? 1.5f : 3f);
+                        weapon.firstChunk.vel.x += throwDir.x * 40f * frc;
+                        weapon.firstChunk.vel.y += ((weapon is Spear) ? 1.5f : 3f);
                     }
                     else
                     {
